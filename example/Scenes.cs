@@ -161,7 +161,7 @@ public static class Scenes {
 
 	/// <summary>An attack: its hit sphere on at 0.1 s and off at 0.4 s, over at 0.6 s.</summary>
 	static AnimatorState Attack (string name, string hitEvent) => new AnimatorState {
-		name = name, length = 0.6f, events = new[] { (0.1f, hitEvent, 1), (0.4f, hitEvent, 0) } };
+		name = name, length = 0.6f, events = new[] { (0.1f, hitEvent, 1), (0.4f, hitEvent, 0) }, behaviours = new[] { new AttackOver () } };
 
 	static SphereCollider Hit (string name, GameObject player) {
 		var g = Obj (name, player);
