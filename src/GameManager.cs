@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour {
 		// Starting from 1, a drain of 0.02 per second reaches 0 after 50 s. Falling below the
 		// map's respawn height also ends the run.
 		healthSlider.value -= healthTimer * Time.deltaTime;
-		if (healthSlider.value < 0 || playerTransform.position.y < respawnPos) {
+		if (healthSlider.value <= 0 || playerTransform.position.y < respawnPos) {
 			GameFinished (false, "DEAD!");
 		}
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -33,5 +34,25 @@ public abstract class Game {
 	}
 
 	protected static GameObject Find (string name) => GameObject.Find (name);
+	protected static GameObject[] Tagged (string tag) => GameObject.FindGameObjectsWithTag (tag);
+	protected static Transform Player => Find ("Player").transform;
+	protected static GameManager Manager => Get<GameManager> ("Manager");
+
+	/// <summary>Walks the creature onto each coin.</summary>
+	protected static void CollectAll () {
+		foreach (var coin in Tagged ("Collect")) {
+			Player.position = coin.transform.position;
+			Do ("wait 0.1");
+		}
+	}
+
+	/// <summary>Takes the creature away from the crowd, puts a living person in its first bite, and bites.</summary>
+	protected static GameObject Kill () {
+		Player.position = new Vector3 (1000, 50, 1000);
+		var person = Tagged ("Enemy").First (p => p.GetComponent<CapsuleCollider> ().enabled);
+		person.transform.position = Find ("Hit 1").transform.position;
+		Do ("click Attack1", "wait 0.6");
+		return person;
+	}
 	protected static T Get<T> (string name) => GameObject.Find (name).GetComponent<T> ();
 }
