@@ -133,7 +133,7 @@ namespace UnityEngine {
 
 		/// <summary>The enabled components of the type on active objects.</summary>
 		public static T[] Live<T> () where T : Component =>
-			objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ().Where (c => Live (c)).ToArray ();
+			GameObject.Active.SelectMany (g => g.components).OfType<T> ().Where (c => Live (c)).ToArray ();
 
 		static void Each<T> (Action<T> act) where T : Component {
 			foreach (var c in Live<T> ())
@@ -183,11 +183,10 @@ namespace UnityEngine {
 		/// first frame, OnTriggerStay on every frame, to the behaviours on each collider's object.
 		/// </summary>
 		static void Triggers () {
-			var all = new List<Collider> ();
-			Each<Collider> (all.Add);
+			var all = Live<Collider> ();
 			var now = new HashSet<(Collider, Collider)> ();
-			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++) {
+			for (int i = 0; i < all.Length; i++)
+				for (int j = i + 1; j < all.Length; j++) {
 					Collider a = all [i], b = all [j];
 					if ((a.isTrigger || b.isTrigger) && (a.transform.position - b.transform.position).magnitude < a.radius + b.radius)
 						now.Add ((a, b));

@@ -20,7 +20,7 @@ namespace UnityEngine {
 		}
 
 		public static T FindObjectOfType<T> () where T : Object =>
-			Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ().FirstOrDefault ();
+			GameObject.Active.SelectMany (g => g.components).OfType<T> ().FirstOrDefault ();
 
 		/// <summary>
 		/// Copies a GameObject with its children and components; references inside the copy to the
@@ -103,7 +103,7 @@ namespace UnityEngine {
 				Engine.Call (b, methodName, value);
 		}
 
-		static IEnumerable<GameObject> Active => Engine.objects.Where (g => g.activeInHierarchy);
+		internal static IEnumerable<GameObject> Active => Engine.objects.Where (g => g.activeInHierarchy);
 		public static GameObject Find (string name) => Active.FirstOrDefault (g => g.name == name);
 		public static GameObject FindWithTag (string tag) => FindGameObjectWithTag (tag);
 		public static GameObject FindGameObjectWithTag (string tag) => Active.FirstOrDefault (g => g.tag == tag);
