@@ -63,6 +63,10 @@ public class Ads : MonoBehaviour
     }
     public void Show()
     {
+        // One ad and one poll at a time: the previous ones are released first.
+        StopCoroutine("ReklamiGoster");
+        if (reklamObjesi != null)
+            reklamObjesi.Destroy();
         reklamObjesi = new InterstitialAd(caPub);
         AdRequest istek = new AdRequest.Builder().Build();
         reklamObjesi.LoadAd(istek);

@@ -81,6 +81,8 @@ public class EnemyActivator : MonoBehaviour {
 	}
 
 	void Update(){
+		if(dead)
+			return;
 		if(moving){
 			// Arrival counts within a random 1–5 unit margin, which also allows the next fright.
 			if(agent.remainingDistance<remaining){

@@ -13,5 +13,6 @@ namespace GoogleMobileAds.Api {
 		public void LoadAd (AdRequest request) => loaded = true;
 		public bool IsLoaded () => loaded;
 		public void Show () => UnityEngine.Engine.Print ("ad: shown");
+		public void Destroy () => loaded = false;
 	}
 }
