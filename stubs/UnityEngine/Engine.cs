@@ -170,12 +170,11 @@ namespace UnityEngine {
 			else Resume (r);
 		}
 
-		static bool Resume (Routine r) {
-			if (!r.steps.MoveNext ()) return false;
+		static void Resume (Routine r) {
+			if (!r.steps.MoveNext ()) return;
 			r.at = time + (r.steps.Current is WaitForSeconds w ? w.seconds : 0);
 			r.frame = frameCount;
 			if (!routines.Contains (r)) routines.Add (r);
-			return true;
 		}
 
 		/// <summary>
