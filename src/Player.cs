@@ -66,8 +66,7 @@ public class Player : MonoBehaviour {
 				speed += 0.5f;
 
 			_rotation = Quaternion.LookRotation (targetDirection, Vector3.up);  
-			Vector3 tempTarDir = targetDirection.normalized;
-			_rotation = Quaternion.LookRotation (tempTarDir);   
+			_rotation = Quaternion.LookRotation (targetDirection.normalized);   
 			// At 60 fps, 7 × 1/60 ≈ 0.12 of the remaining turn is covered each frame.
 			transform.rotation = Quaternion.Slerp (transform.rotation, _rotation, rotationSpeed * Time.deltaTime);
 			
@@ -108,9 +107,7 @@ public class Player : MonoBehaviour {
 			forward.y = 0;
 			
 			Vector3 right = tpCamera.transform.TransformDirection (Vector3.right);
-			Vector3 targetDirectionTemp = input.x * right + input.y * forward;
-			
-			return targetDirectionTemp;
+			return input.x * right + input.y * forward;
 		}
 	}
 
