@@ -86,16 +86,16 @@ public static class Scenes {
 	static void Level (string map) {
 		Obj (map, tag: "Respawn");
 		var manager = Add<GameManager> ("Manager");
-		var posser = manager.gameObject.AddComponent<GamePositions> ();
+		var positions = manager.gameObject.AddComponent<GamePositions> ();
 		Sound (manager.gameObject, "Click");
 		manager.collectSound = Clip ("Collect");
 		manager.bloodSound = Clip ("Blood");
 
 		// The paths stand on the map's start points, and two coins beside each.
-		Func<int, Vector3> spot = map == "Snow" ? posser.SnowPos : map == "Apocal" ? posser.ApocalPos : posser.CavePos;
+		Func<int, Vector3> spot = map == "Snow" ? positions.SnowPos : map == "Apocal" ? positions.ApocalPos : positions.CavePos;
 		for (int i = 0; i < 7; i++)
 			Obj ("Path", tag: "Path").transform.position = spot (i);
-		posser.coins = Enumerable.Range (0, 14).Select (i => {
+		positions.coins = Enumerable.Range (0, 14).Select (i => {
 			var coin = Obj ("Coin", active: false, tag: "Collect");
 			coin.transform.position = spot (i % 7) + new Vector3 (i < 7 ? 4 : -4, 0, 0);
 			Sphere (coin, 1);

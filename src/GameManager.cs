@@ -20,48 +20,48 @@ public class GameManager : MonoBehaviour {
 		case 1:
 			// Argument order: mode, kills needed, seconds allowed, health drain per second, first
 			// enemies, enemy cap, spawn interval, coins to enable, start position, start yaw.
-			SetStats (Mode.Collect, 0, 50, 0.01f, 20, 30, 5f, 3, posser.SnowPos (0), posser.SnowDir (0));
+			SetStats (Mode.Collect, 0, 50, 0.01f, 20, 30, 5f, 3, positions.SnowPos (0), positions.SnowDir (0));
 			break;
 		case 4:	
-			SetStats (Mode.KillPeople, 15, 170, 0.02f, 15, 35, 3f, 0, posser.SnowPos (2), posser.SnowDir (2));
+			SetStats (Mode.KillPeople, 15, 170, 0.02f, 15, 35, 3f, 0, positions.SnowPos (2), positions.SnowDir (2));
 			break;
 		case 7:
-			SetStats (Mode.Collect, 0, 50, 0.03f, 15, 20, 5f, 9, posser.SnowPos (4), posser.SnowDir (4));
+			SetStats (Mode.Collect, 0, 50, 0.03f, 15, 20, 5f, 9, positions.SnowPos (4), positions.SnowDir (4));
 			break;
 		case 10:
-			SetStats (Mode.KillPeople, 30, 190, 0.03f, 10, 30, 5f, 0, posser.SnowPos (6), posser.SnowDir (6));
+			SetStats (Mode.KillPeople, 30, 190, 0.03f, 10, 30, 5f, 0, positions.SnowPos (6), positions.SnowDir (6));
 			break;
 
 		case 2:
-			SetStats (Mode.KillPeople, 10, 150, 0.01f, 10, 25, 4f, 0, posser.ApocalPos (3), posser.ApocalDir (3));
+			SetStats (Mode.KillPeople, 10, 150, 0.01f, 10, 25, 4f, 0, positions.ApocalPos (3), positions.ApocalDir (3));
 			break;
 		case 5:		
-			SetStats (Mode.Collect, 0, 50, 0.02f, 15, 25, 9f, 7, posser.ApocalPos (2), posser.ApocalDir (2));
+			SetStats (Mode.Collect, 0, 50, 0.02f, 15, 25, 9f, 7, positions.ApocalPos (2), positions.ApocalDir (2));
 			break;
 		case 8:
-			SetStats (Mode.KillPeople, 25, 170, 0.03f, 5, 30, 3f, 0, posser.ApocalPos (1), posser.ApocalDir (1));
+			SetStats (Mode.KillPeople, 25, 170, 0.03f, 5, 30, 3f, 0, positions.ApocalPos (1), positions.ApocalDir (1));
 			break;
 		case 11:
-			SetStats (Mode.Collect, 0, 50, 0.04f, 10, 20, 8f, 13, posser.ApocalPos (0), posser.ApocalDir (0));
+			SetStats (Mode.Collect, 0, 50, 0.04f, 10, 20, 8f, 13, positions.ApocalPos (0), positions.ApocalDir (0));
 			break;
 
 		case 3:
-			SetStats (Mode.Collect, 0, 50, 0.01f, 15, 25, 7f, 5, posser.CavePos (1), posser.CaveDir (1));
+			SetStats (Mode.Collect, 0, 50, 0.01f, 15, 25, 7f, 5, positions.CavePos (1), positions.CaveDir (1));
 			break;
 		case 6:
-			SetStats (Mode.KillPeople, 20, 180, 0.02f, 10, 20, 5f, 0, posser.CavePos (2), posser.CaveDir (2));
+			SetStats (Mode.KillPeople, 20, 180, 0.02f, 10, 20, 5f, 0, positions.CavePos (2), positions.CaveDir (2));
 			break;
 		case 9:
-			SetStats (Mode.Collect, 0, 50, 0.03f, 10, 20, 9f, 11, posser.CavePos (3), posser.CaveDir (3));
+			SetStats (Mode.Collect, 0, 50, 0.03f, 10, 20, 9f, 11, positions.CavePos (3), positions.CaveDir (3));
 			break;
 		case 12:
-			SetStats (Mode.KillPeople, 35, 200, 0.04f, 15, 25, 4f, 0, posser.CavePos (4), posser.CaveDir (4));
+			SetStats (Mode.KillPeople, 35, 200, 0.04f, 15, 25, 4f, 0, positions.CavePos (4), positions.CaveDir (4));
 			break;
 		}
 	}
 	
 	void SetStats (Mode mod, int EnemyToKill, int KillTime, float HealthTimer, int FirstEnemyCount, int MaximumEnemyAlive, float TimeBetweenSpawns, int CoinCount, 
-	               Vector3 pos, float transformY) {
+	               Vector3 pos, float yaw) {
 		mode = mod;
 		enemyToKill = EnemyToKill;
 		killTime = KillTime;
@@ -71,13 +71,13 @@ public class GameManager : MonoBehaviour {
 		timeBetweenSpawns = TimeBetweenSpawns;
 		
 		playerObject.transform.position = pos;
-		playerObject.transform.eulerAngles = new Vector3 (0, transformY, 0);
+		playerObject.transform.eulerAngles = new Vector3 (0, yaw, 0);
 
 		// This must happen before Awake counts "Collect"-tagged objects, because
 		// FindGameObjectsWithTag only returns active objects. The coin total is therefore the
 		// coins enabled here plus any already active.
 		if (mod == GameManager.Mode.Collect)
-			posser.EnableCoins (CoinCount);
+			positions.EnableCoins (CoinCount);
 
 		Camera.main.transform.parent = null;
 	}
@@ -90,13 +90,13 @@ public class GameManager : MonoBehaviour {
 		
 		playerObject = GameObject.FindWithTag ("Player");
 		playerTransform = playerObject.transform;
-		respawnPos = RespawnPos ();
+		respawnHeight = RespawnHeight ();
 		Player playerScript = playerObject.GetComponent <Player> ();
 		attack1Button.onClick.AddListener (playerScript.Attack1);
 		attack2Button.onClick.AddListener (playerScript.Attack2);
 
 		sounder = GetComponent <AudioSource> ();
-		posser = GetComponent <GamePositions> ();
+		positions = GetComponent <GamePositions> ();
 		
 		// SetLevel overwrites mode and firstEnemyCount, so it must run before the checks and the
 		// spawn loop below.
@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour {
 		// Starting from 1, a drain of 0.02 per second reaches 0 after 50 s. Falling below the
 		// map's respawn height also ends the run.
 		healthSlider.value -= healthTimer * Time.deltaTime;
-		if (healthSlider.value <= 0 || playerTransform.position.y < respawnPos) {
+		if (healthSlider.value <= 0 || playerTransform.position.y < respawnHeight) {
 			GameFinished (false, "DEAD!");
 		}
 
@@ -167,10 +167,10 @@ public class GameManager : MonoBehaviour {
 	IEnumerator SetTimer () {
 		yield return new WaitForSeconds (2);
 		
-		int tempTimerValue = killTime * 5 - 1;
-		for (int i = tempTimerValue - 1; i > -1; i--) {
+		int ticks = killTime * 5 - 1;
+		for (int i = ticks - 1; i > -1; i--) {
 			yield return new WaitForSeconds (0.2f);
-			timeSlider.value = (float)i / tempTimerValue;
+			timeSlider.value = (float)i / ticks;
 		}
 		
 		GameFinished (false, "TIME'S UP!");
@@ -448,7 +448,7 @@ public class GameManager : MonoBehaviour {
 	/// Height below which the player counts as fallen, chosen by the name of the "Respawn"-tagged
 	/// object. Unknown names use -10.
 	/// </summary>
-	float RespawnPos () {
+	float RespawnHeight () {
 		GameObject map = GameObject.FindGameObjectWithTag ("Respawn");
 		switch (map.transform.name) {
 		case "Apocal":		
@@ -505,10 +505,10 @@ public class GameManager : MonoBehaviour {
 
 	int currentLevel;
 	GameObject playerObject;
-	GamePositions posser;
+	GamePositions positions;
 	
 	Transform playerTransform;
-	float respawnPos;
+	float respawnHeight;
 
 	List <GameObject> enemyPool = new List <GameObject> ();
 	List <GameObject> bloodPool = new List <GameObject> ();
