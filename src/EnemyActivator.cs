@@ -12,7 +12,7 @@ public class EnemyActivator : MonoBehaviour {
 	bool enemyIn;
 	CapsuleCollider col;
 	float waitToWalk=3;
-	int randomInt;
+	int bodyGroup;
 	bool dead;
 
 	public GameObject[] bodies;
@@ -55,8 +55,8 @@ public class EnemyActivator : MonoBehaviour {
 		ponnyTail.SetActive(false);
 		// 0 gives body 0; 1 gives body 1 or 2 with a ponytail or hat 3–4; 2–3 give bodies 3–6.
 		// Only case 1 uses female cries.
-		randomInt=Random.Range(0,4);
-		switch(randomInt){
+		bodyGroup=Random.Range(0,4);
+		switch(bodyGroup){
 			case 0:
 				bodies[0].SetActive(true);
 				SetHat();
@@ -125,7 +125,7 @@ public class EnemyActivator : MonoBehaviour {
 	}
 
 	void PlayHelpSoundI(){
-		PlayHelpSound(randomInt!=1);
+		PlayHelpSound(bodyGroup!=1);
 	}
 
 	void SetRandomPath(){

@@ -15,9 +15,9 @@ public class GamePositions : MonoBehaviour {
 	/// </summary>
 	public void EnableCoins (int count) {
 		for (int i = 0; i < count; i++) {
-			int RandInt = Random.Range (0, coins.Count);
-			coins [RandInt].SetActive (true);
-			coins.Remove (coins [RandInt]);
+			int randomIndex = Random.Range (0, coins.Count);
+			coins [randomIndex].SetActive (true);
+			coins.Remove (coins [randomIndex]);
 		}	
 	}
 
